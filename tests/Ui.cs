@@ -53,11 +53,18 @@ namespace Cybelio.Free.YoutubeDownloader.Tests
             {
                 if (control is ButtonBase && control.Text.Replace("&", "") == text)
                 {
-                    ((IButtonControl)control).PerformClick();
+                    Click(control);
                     return;
                 }
             }
             throw new ArgumentException("No button " + text);
+        }
+
+        /// <summary>Clicks any control, such as a picture that serves as a button.</summary>
+        public static void Click(Control control)
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(control, new object[] { EventArgs.Empty });
         }
 
         public static T Find<T>(Control root, string name) where T : Control
