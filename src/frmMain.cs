@@ -206,13 +206,9 @@ namespace Cybelio.Free.YoutubeDownloader
         }
 
         // Fields
+        // The file extension of each type of stream the program lists.
         private static readonly Dictionary<string, string> extensions = new Dictionary<string, string>
-                                                                            {
-                                                                                { "video/mp4", ".mp4" },
-                                                                                { "video/webm", ".webm" },
-                                                                                { "video/x-flv", ".flv" },
-                                                                                { "video/3gpp", ".3gp" }
-                                                                            };
+            { { "video/mp4", ".mp4" }, { "video/webm", ".webm" }, { "video/x-flv", ".flv" }, { "video/3gpp", ".3gp" } };
         private KryptonButton btnAbout;
         private KryptonButton btnDownload;
         private KryptonButton btnGetVideo;
