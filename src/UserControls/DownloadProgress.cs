@@ -154,8 +154,8 @@ namespace Cybelio.Free.YoutubeDownloader.UserControls
                         {
                             progressBar.BackColor = Color.Green;
                             lblQuality.Text = "Finished!";
+                            lblTimeAndPercentage.Text = "Estimated Time: 00:00:00 - Completed: 100%";
                         }
-                        lblTimeAndPercentage.Text = "Estimated Time: 00:00:00 - Completed: 100%";
                         duration.Reset();
                     };
             // WebClient raises these events through the synchronization context of the thread that
@@ -297,6 +297,11 @@ namespace Cybelio.Free.YoutubeDownloader.UserControls
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                webClient.Dispose();
+                tooltip.Dispose();
             }
             base.Dispose(disposing);
         }
