@@ -14,7 +14,7 @@ namespace Cybelio.Free.YoutubeDownloader
             this.InitializeComponent();
             // Must run after InitializeComponent, which creates the label; replaces the designer
             // placeholder text with the running product version.
-            this.lblApplicationVersion.Text = "Version: " + Application.ProductVersion.ToString();
+            this.lblApplicationVersion.Text = "Version: " + Application.ProductVersion;
             // The button's DialogResult already closes a modal dialog; this handler also closes
             // the form when it is shown modelessly.
             this.btnClose.Click+=delegate(object sender, EventArgs e)
@@ -44,20 +44,20 @@ namespace Cybelio.Free.YoutubeDownloader
             base.SuspendLayout();
             this.kryptonLabel1.Anchor =
                 ((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right);
-            this.kryptonLabel1.Location = new System.Drawing.Point(12, 0x77);
+            this.kryptonLabel1.Location = new System.Drawing.Point(12, 119);
             this.kryptonLabel1.Name = "kryptonLabel1";
-            this.kryptonLabel1.Size = new System.Drawing.Size(0x11c, 0x14);
+            this.kryptonLabel1.Size = new System.Drawing.Size(284, 20);
             this.kryptonLabel1.TabIndex = 6;
             this.kryptonLabel1.Values.Text = "© 2014 Cybelio Solutions, All Rights Reserved.";
-            this.pictureBox1.Image = (Image)Cybelio.Free.YoutubeDownloader.Properties.Resources.LogoWithServicesAndShadow;
+            this.pictureBox1.Image = Cybelio.Free.YoutubeDownloader.Properties.Resources.LogoWithServicesAndShadow;
             this.pictureBox1.Location = new System.Drawing.Point(12, 12);
             this.pictureBox1.Name = "pictureBox1";
-            this.pictureBox1.Size = new System.Drawing.Size(0x10c, 0x77);
+            this.pictureBox1.Size = new System.Drawing.Size(268, 119);
             this.pictureBox1.SizeMode = PictureBoxSizeMode.StretchImage;
             this.pictureBox1.TabIndex = 7;
             this.pictureBox1.TabStop = false;
             this.kryptonLabel2.Anchor = (AnchorStyles.Top | AnchorStyles.Right);
-            this.kryptonLabel2.Location = new System.Drawing.Point(0x12e, 12);
+            this.kryptonLabel2.Location = new System.Drawing.Point(302, 12);
             this.kryptonLabel2.Name = "kryptonLabel2";
             this.kryptonLabel2.Size = new System.Drawing.Size(130, 20);
             this.kryptonLabel2.StateCommon.LongText.TextH = PaletteRelativeAlign.Far;
@@ -65,31 +65,31 @@ namespace Cybelio.Free.YoutubeDownloader
             this.kryptonLabel2.TabIndex = 8;
             this.kryptonLabel2.Values.Text = "Youtube! Downloader";
             this.lblApplicationVersion.Anchor = (AnchorStyles.Top | AnchorStyles.Right);
-            this.lblApplicationVersion.Location = new System.Drawing.Point(0x16a, 0x26);
+            this.lblApplicationVersion.Location = new System.Drawing.Point(362, 38);
             this.lblApplicationVersion.Name = "lblApplicationVersion";
-            this.lblApplicationVersion.Size = new System.Drawing.Size(0x40, 20);
+            this.lblApplicationVersion.Size = new System.Drawing.Size(64, 20);
             this.lblApplicationVersion.StateCommon.LongText.TextH = PaletteRelativeAlign.Far;
             this.lblApplicationVersion.StateCommon.LongText.TextV = PaletteRelativeAlign.Far;
             this.lblApplicationVersion.TabIndex = 8;
             this.lblApplicationVersion.Values.Text = "Version: 1";
             this.lnkFeedback.AutoSize = true;
-            this.lnkFeedback.Location = new System.Drawing.Point(0x157, 0x42);
+            this.lnkFeedback.Location = new System.Drawing.Point(343, 66);
             this.lnkFeedback.Name = "lnkFeedback";
-            this.lnkFeedback.Size = new System.Drawing.Size(0x53, 13);
+            this.lnkFeedback.Size = new System.Drawing.Size(83, 13);
             this.lnkFeedback.TabIndex = 9;
             this.lnkFeedback.TabStop = true;
             this.lnkFeedback.Text = "Send Feedback";
             this.btnClose.Anchor = (AnchorStyles.Top | AnchorStyles.Right);
             this.btnClose.DialogResult = DialogResult.Cancel;
-            this.btnClose.Location = new System.Drawing.Point(0x150, 0x72);
+            this.btnClose.Location = new System.Drawing.Point(336, 114);
             this.btnClose.Name = "btnClose";
-            this.btnClose.Size = new System.Drawing.Size(90, 0x19);
+            this.btnClose.Size = new System.Drawing.Size(90, 25);
             this.btnClose.TabIndex = 10;
             this.btnClose.Values.Text = "&Close";
             base.AutoScaleDimensions = new SizeF(6f, 13f);
             base.AutoScaleMode = AutoScaleMode.Font;
             base.CancelButton = this.btnClose;
-            base.ClientSize = new System.Drawing.Size(0x1b3, 0x95);
+            base.ClientSize = new System.Drawing.Size(435, 149);
             base.Controls.Add(this.btnClose);
             base.Controls.Add(this.lnkFeedback);
             base.Controls.Add(this.lblApplicationVersion);
