@@ -8,7 +8,6 @@ using System.IO;
 using System.Net;
 using System.Windows.Forms;
 using Cybelio.Free.YoutubeDownloader.Properties;
-using Microsoft.VisualBasic;
 using ComponentFactory.Krypton.Toolkit;
 using DialogResult = System.Windows.Forms.DialogResult;
 using MessageBox = System.Windows.Forms.MessageBox;
@@ -243,24 +242,21 @@ namespace Cybelio.Free.YoutubeDownloader.UserControls
         private string ConvertBytes(long Bytes)
         {
             const string format = "#0.00";
-            if (Convert.ToDecimal(Bytes) >= Convert.ToDecimal(1073741824))
+            if (Bytes >= 1073741824)
             {
-                decimal GB = Convert.ToDecimal(Bytes)/Convert.ToDecimal(1024)/Convert.ToDecimal(1024)/
-                             Convert.ToDecimal(1024);
-                return GB.ToString(format) + " GB";
+                return (Convert.ToDecimal(Bytes)/1024/1024/1024).ToString(format) + " GB";
             }
-            else if (Convert.ToDecimal(Bytes) >= Convert.ToDecimal(1048576))
+            else if (Bytes >= 1048576)
             {
-                decimal MB = Convert.ToDecimal(Bytes)/Convert.ToDecimal(1024)/Convert.ToDecimal(1024);
-                return MB.ToString(format) + " MB";
+                return (Convert.ToDecimal(Bytes)/1024/1024).ToString(format) + " MB";
             }
-            else if (Convert.ToDecimal(Bytes) >= Convert.ToDecimal(1024))
+            else if (Bytes >= 1024)
             {
-                return (Convert.ToDecimal(Bytes)/Convert.ToDecimal(1024)).ToString(format) + " KB";
+                return (Convert.ToDecimal(Bytes)/1024).ToString(format) + " KB";
             }
-            else if (Convert.ToDecimal(Bytes) > 0 & Bytes < 1024)
+            else if (Bytes > 0 && Bytes < 1024)
             {
-                return Conversion.Fix(Bytes) + " Bytes";
+                return Bytes + " Bytes";
             }
             else
             {
@@ -284,7 +280,7 @@ namespace Cybelio.Free.YoutubeDownloader.UserControls
                                                  Convert.ToDecimal(duration.Elapsed.TotalSeconds))).ToString();
                 // Speed is the average since the start, bytes received divided by total elapsed
                 // seconds, not the current rate.
-                lblTimeAndPercentage.Text += " - Completed: " + e.ProgressPercentage.ToString() + "% (" +
+                lblTimeAndPercentage.Text += " - Completed: " + e.ProgressPercentage + "% (" +
                                              ConvertBytes(e.BytesReceived) + " of " +
                                              ConvertBytes(e.TotalBytesToReceive) + ") - Download Speed: " +
                                              ConvertBytes((long) (e.BytesReceived/duration.Elapsed.TotalSeconds)) +
